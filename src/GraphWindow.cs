@@ -6,6 +6,7 @@ using UnityEngine.EventSystems;
 using TMPro;
 using System.Linq;
 using System;
+using Unity.VisualScripting;
 
 
 public class GraphWindow : MonoBehaviour, IPointerClickHandler

@@ -1,0 +1,8 @@
+public enum NodeType
+{
+    Default,
+    StartNode,
+    TargetNode,
+    VisitedNode,
+    QueueNode
+}

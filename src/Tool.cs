@@ -1,0 +1,9 @@
+public enum Tool
+{
+    None,
+    AddNode,
+    DeleteNode,
+    StartNode,
+    TargetNode,
+    OtherNode
+}
