@@ -35,7 +35,7 @@ namespace UnityEngine
         /// </summary>
         public static void Clear()
         {
-            roots.ToArray().ToList().ForEach(Object.Destroy);
+            new List<GameObject>(roots).ForEach(Object.Destroy);
             starting.Clear();
             routines.Clear();
             Application.quitting = false;

@@ -34,6 +34,7 @@ namespace UnityEngine
             GameObject copy = new GameObject(source.name) { tag = source.tag, activeSelf = source.activeSelf };
             copy.transform.Attach(parent);
             copy.transform.CopyFrom(source.transform);
+            // The transform, first, is copied above; each other component becomes a new instance.
             foreach (Component component in source.components.Skip(1))
             {
                 Component clone = (Component)Activator.CreateInstance(component.GetType());

@@ -87,10 +87,11 @@ public class JobTests
     {
         Do("press AddNode", "click 200 500", "click 500 500", "press StartNode", "click 200 500", "press TargetNode", "click 500 500");
         Assert.Equal((Color.red, Color.blue), (Colour(NodeNamed("node1")), Colour(NodeNamed("node2"))));
-        Do("click 200 500");
+        Do("click 200 500", "press Find");
         Assert.Equal((Color.blue, Node.defalutNodeColor), (Colour(NodeNamed("node1")), Colour(NodeNamed("node2"))));
-        Do("press Find");
-        Assert.Contains("Node missing!", Log);
+        Do("press StartNode", "click 200 500", "press Find");
+        Assert.Equal(Color.red, Colour(NodeNamed("node1")));
+        Assert.Equal(2, Regex.Matches(Log, "Node missing!").Count);
     }
 
     [Fact]
@@ -128,8 +129,8 @@ public class JobTests
         ArrowPath arrow = Assert.Single(Arrows);
         Assert.Equal(400, ((RectTransform)arrow.transform).rect.height, 3);
         Assert.Equal(new Vector2(200, 700), ScreenPoint(arrow.GetComponentInChildren<TMP_InputField>()));
-        Do("drag 200 900 -500 9000");
-        Assert.Equal(new Vector2(30, 950), ScreenPoint(NodeNamed("node2")));
+        Do("drag 200 900 5000 -500");
+        Assert.Equal(new Vector2(1890, 30), ScreenPoint(NodeNamed("node2")));
     }
 
     [Fact]
@@ -187,7 +188,7 @@ public class JobTests
     public void FindAgainCancelsTheSearch()
     {
         BuildSearchGraph();
-        Do("type 1740 1010 1", "press Find", "press Find", "press AddNode", "click 900 900", "wait 3");
+        Do("type 1740 1010 1", "press Find", "press Find", "press AddNode", "click 900 900", "wait 8");
         Assert.Contains("Cancel", Log);
         Assert.DoesNotContain("Path: ", Log);
         Assert.Equal(5, Nodes.Length);
