@@ -22,6 +22,7 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> starting = new List<MonoBehaviour>();
         static readonly List<(IEnumerator routine, int resume)> routines = new List<(IEnumerator, int)>();
         static int frame;
+        static Vector2 ScreenCentre => new Vector2(Screen.width / 2f, Screen.height / 2f);
 
         internal static IEnumerable<GameObject> Tree(GameObject root) => root.transform.children.ToArray().SelectMany(Tree).Prepend(root);
 
@@ -120,7 +121,7 @@ namespace UnityEngine
         /// </summary>
         public static List<GameObject> Raycast(Vector2 point)
         {
-            Vector2 centred = point - new Vector2(Screen.width / 2f, Screen.height / 2f);
+            Vector2 centred = point - ScreenCentre;
             return All().Where(g => g.activeInHierarchy && g.GetComponent<Image>() != null && g.transform.Contains(centred)).Reverse().ToList();
         }
 
@@ -174,7 +175,7 @@ namespace UnityEngine
             foreach (GameObject g in All().Where(g => g.activeInHierarchy))
             {
                 Transform t = g.transform;
-                Vector2 centre = t.Centre + new Vector2(Screen.width / 2f, Screen.height / 2f);
+                Vector2 centre = t.Centre + ScreenCentre;
                 int depth = 0;
                 for (Transform p = t.parent; p != null; p = p.parent)
                 {

@@ -170,19 +170,23 @@ namespace UnityEngine
         public Vector3 localScale { get; set; } = Vector3.one;
 
         internal float Angle => localAngle + (parent == null ? 0 : parent.Angle);
+        /// <summary>
+        /// The pivot, in pixels from the screen's centre.
+        /// </summary>
+        internal Vector2 Pixels => parent == null ? anchored : parent.Pixels + Rotate(parent.CentreOffset + anchored, parent.Angle);
         Vector2 CentreOffset => new Vector2((0.5f - pivotPoint.x) * size.x, (0.5f - pivotPoint.y) * size.y);
 
         public Vector3 position
         {
             get
             {
-                Vector2 p = parent == null ? anchored : (Vector2)parent.position * Camera.PixelsPerUnit + Rotate(parent.CentreOffset + anchored, parent.Angle);
-                return new Vector3(p.x / Camera.PixelsPerUnit, p.y / Camera.PixelsPerUnit, z);
+                float pixelsPerUnit = Camera.PixelsPerUnit;
+                return new Vector3(Pixels.x / pixelsPerUnit, Pixels.y / pixelsPerUnit, z);
             }
             set
             {
                 Vector2 p = (Vector2)value * Camera.PixelsPerUnit;
-                anchored = parent == null ? p : Rotate(p - (Vector2)parent.position * Camera.PixelsPerUnit, -parent.Angle) - parent.CentreOffset;
+                anchored = parent == null ? p : Rotate(p - parent.Pixels, -parent.Angle) - parent.CentreOffset;
                 z = value.z;
             }
         }
@@ -221,14 +225,14 @@ namespace UnityEngine
         /// <summary>
         /// The rect's centre, in pixels from the screen's centre.
         /// </summary>
-        internal Vector2 Centre => (Vector2)position * Camera.PixelsPerUnit + Rotate(CentreOffset, Angle);
+        internal Vector2 Centre => Pixels + Rotate(CentreOffset, Angle);
 
         /// <summary>
         /// Whether the rect holds a point given in pixels from the screen's centre.
         /// </summary>
         internal bool Contains(Vector2 point)
         {
-            Vector2 local = Rotate(point - (Vector2)position * Camera.PixelsPerUnit, -Angle);
+            Vector2 local = Rotate(point - Pixels, -Angle);
             float x = local.x + pivotPoint.x * size.x, y = local.y + pivotPoint.y * size.y;
             return x >= 0 && x <= size.x && y >= 0 && y <= size.y;
         }
