@@ -350,11 +350,11 @@ public class GraphWindow : MonoBehaviour, IPointerClickHandler
                     }
                     else if (visited[next].Item2 > f)
                     {
-                        // Looks up the old entry by its key alone. With tied keys this can remove
-                        // a different node's entry.
+                        // Looks up the old entry by its key and its node, so a tied key of another
+                        // node's entry is kept.
                         for (int i = 0; i < queue.Count; i++)
                         {
-                            if (queue.ElementAt(i).Key == visited[next].Item2)
+                            if (queue.ElementAt(i).Key == visited[next].Item2 && queue.ElementAt(i).Value.Equals(next))
                             {
                                 queue.RemoveAt(i);
                                 break;

@@ -21,13 +21,15 @@ public class Manager : Singleton<Manager>
     public float ConvertResolution { get; private set; }
 
     /// <summary>
-    /// If the text does not parse, TryParse writes 0, so the 1f default is lost and the steps run
-    /// with no delay.
+    /// If the text does not parse, the 1f default is kept.
     /// </summary>
     public void SetAnimationDuration (string text)
     {
-        float result = 1f;
-        float.TryParse(text, out result);
+        float result;
+        if (!float.TryParse(text, out result))
+        {
+            result = 1f;
+        }
         AnimationDuration = result;
     }
 

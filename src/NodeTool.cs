@@ -29,7 +29,7 @@ public class NodeTool : MonoBehaviour
     public void SetCurrentButton(Button bt)
     {
         bt.ChangeNormalColor(bt.colors.pressedColor);
-        if (preBt != null)
+        if (preBt != null && preBt != bt)
         {
             preBt.ChangeNormalColor(normal);
         }

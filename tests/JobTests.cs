@@ -140,8 +140,8 @@ public class JobTests
         Do("select Algorithm 3", "type 1740 1010 1", "press Find", "wait 1.9");
         Assert.Contains("Breath-first search", Log);
         Assert.DoesNotContain(" 1   ", Log);
-        Do("type 1740 1010 abc", "wait 1", "press Find", "press Find", "wait 0.2");
-        Assert.Contains("Path: ", Log);
+        Do("type 1740 1010 abc", "press Find", "press Find", "wait 1.9");
+        Assert.DoesNotContain("Path: ", Log);
     }
 
     [Theory]
@@ -156,6 +156,18 @@ public class JobTests
         Assert.Equal(expanded, string.Join(" ", Regex.Matches(Log, @"^ [1-9]\d* +(node\d)", RegexOptions.Multiline).Select(m => m.Groups[1].Value)));
         Assert.Contains(">" + path + "</color></b>", Log);
         Assert.Contains(cost, Log);
+    }
+
+    [Fact]
+    public void FindKeepsAQueuedNodeWhoseKeyTiesWithABetterRoutesOldOne()
+    {
+        // S->X 5, S->Y 5, S->Z 1, Z->Y 1, X->T 1: the cheaper route to Y must not drop X from the queue.
+        Do("press AddNode", "click 200 500", "click 500 800", "click 500 500", "click 500 200", "click 800 800",
+            "press Connect", "click 200 500", "click 500 800", "click 200 500", "click 500 500", "click 200 500", "click 500 200",
+            "click 500 200", "click 500 500", "click 500 800", "click 800 800",
+            "type 350 650 5", "type 350 500 5", "type 350 350 1", "type 500 350 1", "type 650 800 1",
+            "press StartNode", "click 200 500", "press TargetNode", "click 800 800", "press Find", "wait 1");
+        Assert.Contains(">node1 ==> node2 ==> node5</color></b>", Log);
     }
 
     [Fact]

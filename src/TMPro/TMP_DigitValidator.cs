@@ -14,7 +14,7 @@ namespace TMPro
             // unchanged.
             if (ch >= '0' && ch <= '9')
             {
-                text = text + ch;
+                text = text.Insert(pos, ch.ToString());
                 pos += 1;
                 return ch;
             }
