@@ -8,7 +8,7 @@ public class ArrowPath : MonoBehaviour
     public Node StartNode { get; private set; }
     public Node EndNode { get; private set; }
     private Image bg;
-    private TMP_InputField inputFiel;
+    private TMP_InputField inputField;
 
     /// <summary>
     /// Edges are drawn at 60% opacity when idle and in solid magenta when they lie on a found path.
@@ -23,7 +23,7 @@ public class ArrowPath : MonoBehaviour
             // An empty field counts as a zero cost, since TryParse leaves cost at 0 when it fails.
             // Any other text that does not parse gives infinity, and the search then skips the
             // edge.
-            if (float.TryParse(inputFiel.text, out cost) || inputFiel.text.Equals(""))
+            if (float.TryParse(inputField.text, out cost) || inputField.text.Equals(""))
             {
                 return cost;
             }
@@ -52,7 +52,7 @@ public class ArrowPath : MonoBehaviour
         EndNode = en;
         StartNode.AddPath(this);
         EndNode.AddPath(this);
-        inputFiel = GetComponentInChildren<TMP_InputField>();
+        inputField = GetComponentInChildren<TMP_InputField>();
         ChangePosAndRot();
     }
 
@@ -80,7 +80,7 @@ public class ArrowPath : MonoBehaviour
         // The sprite points up, so it is turned by the signed angle from up to the edge direction.
         // The cost field is then set back to level so its text stays readable.
         transform.eulerAngles = new Vector3(0, 0, z: Vector2.SignedAngle(Vector2.up, end - start));
-        inputFiel.transform.eulerAngles = Vector3.zero;
+        inputField.transform.eulerAngles = Vector3.zero;
     }
 
     /// <summary>

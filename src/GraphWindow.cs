@@ -231,7 +231,7 @@ public class GraphWindow : MonoBehaviour, IPointerClickHandler
         }
     }
 
-    private string getAlgorithmName (Algorithm al)
+    private string GetAlgorithmName (Algorithm al)
     {
         switch (al)
         {
@@ -260,7 +260,7 @@ public class GraphWindow : MonoBehaviour, IPointerClickHandler
         string path = "404 not found".ChangeTextColor(errorTextColor);
         IsLocked = true;
         graph.RefreshAllNode();
-        logWindow?.UpdateText("\nAlgorithm:  <b>" + getAlgorithmName(algorithm).ChangeTextColor(Color.magenta) + "</b>" +
+        logWindow?.UpdateText("\nAlgorithm:  <b>" + GetAlgorithmName(algorithm).ChangeTextColor(Color.magenta) + "</b>" +
             "\nno.          cur                 queue "
         );
         yield return new WaitForSeconds(Delay);

@@ -17,7 +17,7 @@ public class Node : UIElement,IDragHandler
     public static readonly Color targetNodeColorHL = Color.blue.HighLight(HighLightValue);
     public static readonly Color visitedNodeColor = new Color(0f, 0.6f, 0.6f);
     public static readonly Color queueNodeColor = new Color(0f, 1f, 1f);
-    public static readonly Color defalutNodeColor = new Color(0.8f, 0.8f, 0.8f);
+    public static readonly Color defaultNodeColor = new Color(0.8f, 0.8f, 0.8f);
 
     protected LinkedList<ArrowPath> arrowPaths = new LinkedList<ArrowPath>();
     private NodeType type;
@@ -79,7 +79,7 @@ public class Node : UIElement,IDragHandler
         // last.
         hValue = GetComponentsInChildren<TMPro.TMP_InputField>().Last();
         bg = GetComponent<Image>();
-        defaultColor = bg.color = defalutNodeColor;
+        defaultColor = bg.color = defaultNodeColor;
     }
 
     /// <summary>

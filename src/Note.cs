@@ -14,7 +14,7 @@ public class Note : MonoBehaviour
             entry[1].color = Node.targetNodeColor;
             entry[2].color = Node.queueNodeColor;
             entry[3].color = Node.visitedNodeColor;
-            entry[4].color = Node.defalutNodeColor;
+            entry[4].color = Node.defaultNodeColor;
         }
         catch
         {

@@ -65,7 +65,7 @@ public class JobTests
     public void ConnectDrawsAnArrowFromTheFirstNodeToTheSecond()
     {
         Do("press AddNode", "click 200 500", "click 500 500", "press Connect", "click 200 500");
-        Assert.Equal(Node.defalutNodeColor.HighLight(Node.HighLightValue), Colour(NodeNamed("node1")));
+        Assert.Equal(Node.defaultNodeColor.HighLight(Node.HighLightValue), Colour(NodeNamed("node1")));
         Do("click 500 500");
         ArrowPath arrow = Assert.Single(Arrows);
         Assert.Equal((NodeNamed("node1"), NodeNamed("node2")), (arrow.StartNode, arrow.EndNode));
@@ -88,7 +88,7 @@ public class JobTests
         Do("press AddNode", "click 200 500", "click 500 500", "press StartNode", "click 200 500", "press TargetNode", "click 500 500");
         Assert.Equal((Color.red, Color.blue), (Colour(NodeNamed("node1")), Colour(NodeNamed("node2"))));
         Do("click 200 500", "press Find");
-        Assert.Equal((Color.blue, Node.defalutNodeColor), (Colour(NodeNamed("node1")), Colour(NodeNamed("node2"))));
+        Assert.Equal((Color.blue, Node.defaultNodeColor), (Colour(NodeNamed("node1")), Colour(NodeNamed("node2"))));
         Do("press StartNode", "click 200 500", "press Find");
         Assert.Equal(Color.red, Colour(NodeNamed("node1")));
         Assert.Equal(2, Regex.Matches(Log, "Node missing!").Count);
@@ -211,11 +211,11 @@ public class JobTests
     {
         BuildSearchGraph();
         Do("press Find", "wait 1", "press ClearHistory");
-        Assert.Equal(new[] { Color.red, Node.defalutNodeColor, Node.defalutNodeColor, Color.blue }, Nodes.Select(Colour));
+        Assert.Equal(new[] { Color.red, Node.defaultNodeColor, Node.defaultNodeColor, Color.blue }, Nodes.Select(Colour));
         Assert.DoesNotContain(Arrows, a => Colour(a).Equals(Color.magenta));
         Do("press Find", "wait 1", "press Clear");
         Assert.Empty(Arrows);
-        Assert.Equal(Node.defalutNodeColor, Colour(NodeNamed("node2")));
+        Assert.Equal(Node.defaultNodeColor, Colour(NodeNamed("node2")));
         Do("press ClearAll");
         Assert.Empty(Nodes);
     }
@@ -250,7 +250,7 @@ public class JobTests
     [Fact]
     public void LegendShowsTheNodeColours()
     {
-        Assert.Equal(new[] { Color.red, Color.blue, Node.queueNodeColor, Node.visitedNodeColor, Node.defalutNodeColor },
+        Assert.Equal(new[] { Color.red, Color.blue, Node.queueNodeColor, Node.visitedNodeColor, Node.defaultNodeColor },
             new[] { "StartSwatch", "TargetSwatch", "QueuedSwatch", "VisitedSwatch", "DefaultSwatch" }.Select(Colour));
     }
 
