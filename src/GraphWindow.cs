@@ -32,8 +32,8 @@ public class GraphWindow : MonoBehaviour, IPointerClickHandler
             return Singleton<Manager>.Instance.AnimationDuration;
         }
     }
-    private int space1 = 10;
-    private int space2 = 25;
+    private int stepColumnWidth = 10;
+    private int nodeColumnWidth = 25;
 
     /// <summary>
     /// Setting the previous node takes the highlight off the old node and puts it on the new one.
@@ -64,8 +64,8 @@ public class GraphWindow : MonoBehaviour, IPointerClickHandler
 
     public void ClearAll()
     {
-        Node[] entry = nodes.GetComponentsInChildren<Node>();
-        foreach (Node p in entry)
+        Node[] allNodes = nodes.GetComponentsInChildren<Node>();
+        foreach (Node p in allNodes)
         {
             DeleteNode(p);
         }
@@ -73,8 +73,8 @@ public class GraphWindow : MonoBehaviour, IPointerClickHandler
 
     public void Clear()
     {
-        ArrowPath[] entry = arrows.GetComponentsInChildren<ArrowPath>();
-        foreach (ArrowPath p in entry)
+        ArrowPath[] allPaths = arrows.GetComponentsInChildren<ArrowPath>();
+        foreach (ArrowPath p in allPaths)
         {
             DeletePath(p);
         }
@@ -90,8 +90,8 @@ public class GraphWindow : MonoBehaviour, IPointerClickHandler
         {
             return;
         }
-        GameObject entry = DetectObject(eventData);
-        Node curNode = entry?.GetComponent<Node>();
+        GameObject hit = DetectObject(eventData);
+        Node curNode = hit?.GetComponent<Node>();
         switch (Singleton<Manager>.Instance.CurTool)
         {
             case Tool.None:
@@ -106,7 +106,7 @@ public class GraphWindow : MonoBehaviour, IPointerClickHandler
             case Tool.DeleteNode:
                 // Under the delete tool, an edge under the pointer is removed, and so is a node
                 // under it.
-                DeletePath(entry?.GetComponent<ArrowPath>());
+                DeletePath(hit?.GetComponent<ArrowPath>());
                 if(DeleteNode(curNode))
                 {
                     return;
@@ -265,7 +265,7 @@ public class GraphWindow : MonoBehaviour, IPointerClickHandler
         );
         yield return new WaitForSeconds(Delay);
 
-        logWindow?.UpdateText(" 0" + " ".Duplicate(space2-2) + graph.StartNode.Name);
+        logWindow?.UpdateText(" 0" + " ".Duplicate(nodeColumnWidth-2) + graph.StartNode.Name);
         yield return new WaitForSeconds(Delay);
 
 
@@ -279,16 +279,16 @@ public class GraphWindow : MonoBehaviour, IPointerClickHandler
             ind++;
             Node curNode = queue.First().Value;
             // Works back to g from the stored key. For A* this subtracts h, so f = 7 with h = 3
-            // gives g = 4. Under greedy search the key is h, so gh is h and not the path cost.
-            float gh = queue.First().Key - (algorithm == Algorithm.AStarS ? curNode.h : 0);
+            // gives g = 4. Under greedy search the key is h, so g is h and not the path cost.
+            float g = queue.First().Key - (algorithm == Algorithm.AStarS ? curNode.h : 0);
 
             queue.RemoveAt(0);
 
         
-            // Pads columns so the queue list begins at a fixed width: space1 for the step number
-            // and space2 for the current node.
-            string str = " " + ind + " ".Duplicate(space1 - ind.ToString().Length) + curNode.Name;
-            str += " ".Duplicate(space2 - str.Length);
+            // Pads the step number and the current node to their column widths, so the queue list
+            // begins at a fixed place.
+            string str = " " + ind + " ".Duplicate(stepColumnWidth - ind.ToString().Length) + curNode.Name;
+            str += " ".Duplicate(nodeColumnWidth - str.Length);
 
             // Start and target keep their own colours. They are darkened to show they were
             // expanded instead of being recoloured as visited.
@@ -326,7 +326,7 @@ public class GraphWindow : MonoBehaviour, IPointerClickHandler
 
             foreach (Node next in graph.Nodes[curNode])
             {
-                float f = CalF(algorithm, gh + curNode.GetCost(next), next.h);
+                float f = CalF(algorithm, g + curNode.GetCost(next), next.h);
                 {
                     // Edges with an unparseable cost or h give infinity and are skipped.
                     if (float.IsNaN(f) || float.IsInfinity(f))

@@ -23,8 +23,8 @@ public class Node : UIElement,IDragHandler
     private NodeType type;
     protected Color defaultColor;
     protected Image bg;
-    private TMPro.TMP_InputField text;
-    private TMPro.TMP_InputField hValue;
+    private TMPro.TMP_InputField nameField;
+    private TMPro.TMP_InputField hField;
 
     public NodeType Type
     {
@@ -49,7 +49,7 @@ public class Node : UIElement,IDragHandler
         get
         {
             float heuristic;
-            if (float.TryParse(hValue.text, out heuristic) || hValue.text.Equals(""))
+            if (float.TryParse(hField.text, out heuristic) || hField.text.Equals(""))
             {
                 return heuristic;
             }
@@ -64,20 +64,20 @@ public class Node : UIElement,IDragHandler
     {
         get
         {
-            return text.text;
+            return nameField.text;
         }
         set
         {
-            text.text = value;
+            nameField.text = value;
         }
     }
     public override void Awake()
     {
         base.Awake();
-        text = GetComponentInChildren<TMPro.TMP_InputField>();
+        nameField = GetComponentInChildren<TMPro.TMP_InputField>();
         // Assumes the name field is the first TMP_InputField child and the heuristic field is the
         // last.
-        hValue = GetComponentsInChildren<TMPro.TMP_InputField>().Last();
+        hField = GetComponentsInChildren<TMPro.TMP_InputField>().Last();
         bg = GetComponent<Image>();
         defaultColor = bg.color = defaultNodeColor;
     }

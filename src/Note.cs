@@ -9,12 +9,12 @@ public class Note : MonoBehaviour
         // colours are set as far as they go, and the index error is ignored.
         try
         {
-            Image[] entry = GetComponentsInChildren<Image>();
-            entry[0].color = Node.startNodeColor;
-            entry[1].color = Node.targetNodeColor;
-            entry[2].color = Node.queueNodeColor;
-            entry[3].color = Node.visitedNodeColor;
-            entry[4].color = Node.defaultNodeColor;
+            Image[] swatches = GetComponentsInChildren<Image>();
+            swatches[0].color = Node.startNodeColor;
+            swatches[1].color = Node.targetNodeColor;
+            swatches[2].color = Node.queueNodeColor;
+            swatches[3].color = Node.visitedNodeColor;
+            swatches[4].color = Node.defaultNodeColor;
         }
         catch
         {
