@@ -11,13 +11,10 @@ public static class Ex
     /// </summary>
     public static Color HighLight(this Color color, float range)
     {
-        float red = color.r;
-        float blue = color.b;
-        float green = color.g;
         return new Color(
-            Mathf.Min(1, red + range),
-            Mathf.Min(1, range + green),
-            Mathf.Min(1, range + blue)
+            Mathf.Min(1, color.r + range),
+            Mathf.Min(1, color.g + range),
+            Mathf.Min(1, color.b + range)
         );
     }
 
@@ -26,13 +23,10 @@ public static class Ex
     /// </summary>
     public static Color LowLight(this Color color, float range)
     {
-        float red = color.r;
-        float blue = color.b;
-        float green = color.g;
         return new Color(
-            Mathf.Max(0, red - range),
-            Mathf.Max(0, green - range),
-            Mathf.Max(0, blue - range)
+            Mathf.Max(0, color.r - range),
+            Mathf.Max(0, color.g - range),
+            Mathf.Max(0, color.b - range)
         );
     }
 
@@ -83,11 +77,10 @@ public static class Ex
     /// </summary>
     public static string Duplicate(this string text, int time)
     {
-        StringBuilder original = new StringBuilder(text);
         StringBuilder stringBuilder = new StringBuilder();
         for(int i = 0; i < time; i++)
         {
-            stringBuilder.Append(original);
+            stringBuilder.Append(text);
         }
         return stringBuilder.ToString();
     }

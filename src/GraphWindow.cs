@@ -327,42 +327,40 @@ public class GraphWindow : MonoBehaviour, IPointerClickHandler
             foreach (Node next in graph.Nodes[curNode])
             {
                 float f = CalF(algorithm, g + curNode.GetCost(next), next.h);
+                // Edges with an unparseable cost or h give infinity and are skipped.
+                if (float.IsNaN(f) || float.IsInfinity(f))
                 {
-                    // Edges with an unparseable cost or h give infinity and are skipped.
-                    if (float.IsNaN(f) || float.IsInfinity(f))
+                    continue;
+                }
+                // The start node is never put into visited, so an edge back into it adds it to
+                // the queue again.
+                if (!visited.ContainsKey(next))
+                {
+                    if (!IsSpecialNode(next))
                     {
-                        continue;
+                        next.Type = NodeType.QueueNode;
                     }
-                    // The start node is never put into visited, so an edge back into it adds it to
-                    // the queue again.
-                    if (!visited.ContainsKey(next))
+                    else
                     {
-                        if (!IsSpecialNode(next))
-                        {
-                            next.Type = NodeType.QueueNode;
-                        }
-                        else
-                        {
-                            next.HighLight();
-                        }
-                        queue.Add(f, next);
-                        visited.Add(next, (curNode, f));
+                        next.HighLight();
                     }
-                    else if (visited[next].Item2 > f)
+                    queue.Add(f, next);
+                    visited.Add(next, (curNode, f));
+                }
+                else if (visited[next].Item2 > f)
+                {
+                    // Looks up the old entry by its key and its node, so a tied key of another
+                    // node's entry is kept.
+                    for (int i = 0; i < queue.Count; i++)
                     {
-                        // Looks up the old entry by its key and its node, so a tied key of another
-                        // node's entry is kept.
-                        for (int i = 0; i < queue.Count; i++)
+                        if (queue.ElementAt(i).Key == visited[next].Item2 && queue.ElementAt(i).Value.Equals(next))
                         {
-                            if (queue.ElementAt(i).Key == visited[next].Item2 && queue.ElementAt(i).Value.Equals(next))
-                            {
-                                queue.RemoveAt(i);
-                                break;
-                            }
+                            queue.RemoveAt(i);
+                            break;
                         }
-                        queue.Add(f, next);
-                        visited[next] = (curNode, f);
                     }
+                    queue.Add(f, next);
+                    visited[next] = (curNode, f);
                 }
             }
 
