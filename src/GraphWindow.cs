@@ -349,15 +349,12 @@ public class GraphWindow : MonoBehaviour, IPointerClickHandler
                 }
                 else if (visited[next].Item2 > f)
                 {
-                    // Looks up the old entry by its key and its node, so a tied key of another
-                    // node's entry is kept.
-                    for (int i = 0; i < queue.Count; i++)
+                    // Looks up the old entry by its node, so a tied key of another node's entry is
+                    // kept. A node already taken off the queue has no entry left to remove.
+                    int oldEntry = queue.IndexOfValue(next);
+                    if (oldEntry >= 0)
                     {
-                        if (queue.ElementAt(i).Key == visited[next].Item2 && queue.ElementAt(i).Value.Equals(next))
-                        {
-                            queue.RemoveAt(i);
-                            break;
-                        }
+                        queue.RemoveAt(oldEntry);
                     }
                     queue.Add(f, next);
                     visited[next] = (curNode, f);
